@@ -102,6 +102,8 @@ public class ButtonHandler : MonoBehaviour
 		IsPressDown = IsDown;
 		if (ButtonEventType == EventType.OnPress && IsDown)
 			CallEvent();
+		else if (ButtonEventType == EventType.OnRelease && !IsDown)
+			CallEvent();
 	}
 
 	private void OnDoubleClick()
@@ -448,6 +450,13 @@ public class ButtonHandler : MonoBehaviour
 				break;
 			case ButtonType.GDPRChangeCheck:
 				GDPRManager.Instance.ChangeCheck();
+				break;
+			case ButtonType.TurnLeft:
+				// Held down it turns the car, let go (OnRelease) it stops; a positive axis lowers the heading.
+				LevelManager.Instance.PlayerFlightHandler.SetRotareAxis(IsPressDown ? 1 : 0);
+				break;
+			case ButtonType.TurnRight:
+				LevelManager.Instance.PlayerFlightHandler.SetRotareAxis(IsPressDown ? -1 : 0);
 				break;
 			default:
 				PlayHapticFeedback = false;

@@ -433,6 +433,7 @@ public class LevelManager : MonoBehaviour
   GameManager.Instance.InterstitialWanted = true;
   int CurTemp = CurrentLevel;
   CleanupLevel(true);
+  ScreenManager.Instance.SetScreen(ScreenManager.ScreenType.LevelSelect);
  }
  
  public void SkipLevel()

@@ -3,6 +3,17 @@ using UnityEngine;
 
 public class VehicleManager : MonoBehaviour
 {
+    /// <summary>
+    /// The mode IDs that LevelManager.SetupMode takes; SetupLevel runs one case for each.
+    /// </summary>
+    public static class GameModes
+    {
+        public const int FreeFlight = 0;
+        public const int Football = 1;
+        public const int Race = 2;
+        public const int TimedRace = 3;
+    }
+
     public List<FlightHandler> Vehicles = new List<FlightHandler>();
     public List<Transform> VehiclesFirstPersonView = new List<Transform>();
     public List<UILabel> SelectText = new List<UILabel>();

@@ -291,6 +291,31 @@ public class WeaponManager : MonoBehaviour
 			SoundManager.Instance.PlaySound(SoundManager.SoundList.OutOfAmmoClick);
 			return;
 		}
+
+		MissileData Missile = GetSleepingMissile();
+		Transform PlayerTransform = LevelManager.Instance.PlayerFlightHandler.transform;
+
+		// The missile leaves from the front of the car, with its rotation and its velocity.
+		Missile.MissileObj.transform.position = PlayerTransform.position + PlayerTransform.forward * 3 + PlayerTransform.up;
+		Missile.MissileObj.transform.rotation = PlayerTransform.rotation;
+		Missile.PlayerVelocityWhenFired = LevelManager.Instance.PlayerFlightHandler.SelfRigidbody.velocity;
+		Missile.MissileRigidbody.isKinematic = false;
+		Missile.TotalAwakeTime = 0;
+		Missile.IsMissileAwake = true;
+		Missile.FireParticles.Play(true);
+
+		TotalAwakeMissiles++;
+
+		if (TotalMissileAmmo > 0)
+		{
+			TotalMissileAmmo--;
+			MissileAmmoLabel.text = TotalMissileAmmo.ToString();
+		}
+
+		RemainingMissileCooldown = MissileCooldown;
+
+		if (MissileCooldown > 0)
+			MissileFireButton.alpha = 0.3f;
 	}
 
 	public void DoExplosion(ExplosionTypes Type, Vector3 Position)
@@ -386,5 +411,46 @@ public class WeaponManager : MonoBehaviour
 		ExplosionData Explosion = new ExplosionData(ExplosionObj, Type);
 		Explosions.Add(Explosion);
 		return Explosion;
+	}
+}
+
+/// <summary>
+/// One pooled missile: its object and the parts WeaponManager flies it with.
+/// </summary>
+public class MissileData
+{
+	public GameObject MissileObj;
+	public Rigidbody MissileRigidbody;
+	public ParticleSystem FireParticles;
+	public bool IsMissileAwake;
+	public float TotalAwakeTime;
+	public Transform TargetObj;
+	public Vector2 WantedDir;
+	public float LockOnValue;
+	public Vector3 PlayerVelocityWhenFired;
+
+	public MissileData(GameObject InMissileObj)
+	{
+		MissileObj = InMissileObj;
+		MissileRigidbody = InMissileObj.GetComponent<Rigidbody>();
+		FireParticles = InMissileObj.GetComponentInChildren<ParticleSystem>();
+	}
+}
+
+/// <summary>
+/// One pooled explosion of a given type.
+/// </summary>
+public class ExplosionData
+{
+	public GameObject ExplosionObj;
+	public ParticleSystem ExplosionParticleSystem;
+	public bool IsExplosionAwake;
+	public WeaponManager.ExplosionTypes Type;
+
+	public ExplosionData(GameObject InExplosionObj, WeaponManager.ExplosionTypes InType)
+	{
+		ExplosionObj = InExplosionObj;
+		ExplosionParticleSystem = InExplosionObj.GetComponentInChildren<ParticleSystem>();
+		Type = InType;
 	}
 }
