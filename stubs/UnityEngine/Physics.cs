@@ -60,7 +60,7 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
 		public Collider collider;
 		public Transform transform => collider.transform;
@@ -105,7 +105,7 @@ namespace UnityEngine
 					// Local ray whose parameter is still the world distance.
 					Matrix4x4 m = c.transform.worldToLocalMatrix;
 					Vector3 o = m.MultiplyPoint3x4(origin), d = m.MultiplyVector(direction);
-					Vector3 min = c.center - c.size / 2, max = c.center + c.size / 2, n = Vector3.zero;
+					Vector3 min = c.center - c.size / 2, max = c.center + c.size / 2;
 					float near = float.NegativeInfinity, far = float.PositiveInfinity;
 					for (int i = 0; i < 3 && near <= far; i++)
 					{
@@ -115,12 +115,7 @@ namespace UnityEngine
 							continue;
 						}
 						float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
-						if (Mathf.Min(t1, t2) > near)
-						{
-							near = Mathf.Min(t1, t2);
-							n = Vector3.zero;
-							n[i] = -Mathf.Sign(d[i]);
-						}
+						near = Mathf.Max(near, Mathf.Min(t1, t2));
 						far = Mathf.Min(far, Mathf.Max(t1, t2));
 					}
 					if (near < 0 || near > far || near > best) continue;
@@ -128,7 +123,6 @@ namespace UnityEngine
 					hitInfo.collider = c;
 					hitInfo.distance = near;
 					hitInfo.point = origin + direction * near;
-					hitInfo.normal = c.transform.localToWorldMatrix.MultiplyVector(n).normalized;
 				}
 			}
 			return hitInfo.collider != null;
