@@ -86,6 +86,16 @@ public class MenuAndLevelTests : Play
 		Assert.Contains("Speed: Speed: 0 mph", View);
 		Assert.Contains("Altitude: Altitude: 0 ft", View);
 		Assert.True(LevelManager.Instance.Maps[0].activeSelf);
+		// The traffic drives along its lanes (they run along x), a retry keeps it and the menu clears it.
+		GameObject Car = Host.Objects.First(Go => Go.GetComponent<AICarHandler>() != null && Go.activeSelf);
+		Vector3 Before = Car.transform.position;
+		Run("wait 1");
+		Assert.True(Car.transform.position.x - Before.x > 10);
+		Assert.Equal(Before.z, Car.transform.position.z, 2);
+		Assert.Contains("traffic 150", Run("click PauseGame", "click RetryMission", "wait 2"));
+		Assert.True(Car);
+		Assert.Contains("traffic 0", Run("click PauseGame", "click GoMainMenu"));
+		Assert.False(Car);
 	}
 
 	[Fact]
