@@ -134,7 +134,8 @@ namespace Example
 			string Where = Player.gameObject.activeInHierarchy
 				? string.Format(CultureInfo.InvariantCulture, "player at {0}, speed {1:0.0} m/s{2}", Player.transform.position, Player.SelfRigidbody.velocity.magnitude, Player.IsFlying ? ", flying" : "")
 				: "player not in the world";
-			Text.AppendLine("world: " + Where + " | camera " + CameraManager.Instance.CurrentCameraMode + " | traffic " + TrafficLaneManager.Instance.TotalAIVehicles);
+			Text.AppendLine("world: " + Where + " | camera " + CameraManager.Instance.CurrentCameraMode + " | traffic " + TrafficLaneManager.Instance.TotalAIVehicles
+				+ " | missiles in flight " + WeaponManager.Instance.TotalAwakeMissiles + ", explosions " + WeaponManager.Instance.TotalAwakeExplosions.Sum());
 			return Text.ToString();
 		}
 	}
