@@ -37,29 +37,23 @@ public class SoundManager : MonoBehaviour
 		PlaySound(Sounds[(int)Sound], Pitch, Volume, Loop);
 	}
 
-	// The AudioSource forms ignore null: WingStateHandler passes its cached nitro loop, which stays
-	// null while FlightHandler.NitroLoop is unset.
 	public void PlaySound(AudioSource Source, float Pitch = 1, float Volume = 1, bool Loop = false)
 	{
-		if (SetupSource(Source, Pitch, Volume, Loop))
-			Source.Play();
+		SetupSource(Source, Pitch, Volume, Loop);
+		Source.Play();
 	}
 
 	public void PlaySoundDelayed(AudioSource Source, float Pitch, float Volume, bool Loop, float Delay)
 	{
-		if (SetupSource(Source, Pitch, Volume, Loop))
-			Source.PlayDelayed(Delay);
+		SetupSource(Source, Pitch, Volume, Loop);
+		Source.PlayDelayed(Delay);
 	}
 
-	bool SetupSource(AudioSource Source, float Pitch, float Volume, bool Loop)
+	void SetupSource(AudioSource Source, float Pitch, float Volume, bool Loop)
 	{
-		if (Source == null)
-			return false;
-
 		Source.pitch = Pitch;
 		Source.volume = Volume;
 		Source.loop = Loop;
-		return true;
 	}
 
 	public void StopSound(SoundList Sound)
@@ -69,8 +63,7 @@ public class SoundManager : MonoBehaviour
 
 	public void StopSound(AudioSource Source)
 	{
-		if (Source != null)
-			Source.Stop();
+		Source.Stop();
 	}
 
 	public void PauseSound(SoundList Sound)
