@@ -133,6 +133,7 @@ namespace Example
 			GDPR.ManageLabel = Label(Button(Data, "GDPRManage").transform, "ManageLabel", "MANAGE\nPREFERENCES");
 			GDPR.Prefs = Obj("Prefs", Data);
 			GDPR.PrefBackground = GDPR.Prefs.AddComponent<UISprite>();
+			GDPR.PrefBackground.color = new Color32(4, 132, 0, 255);
 			GDPR.PrefLabel = Label(GDPR.Prefs.transform, "PrefLabel", "Awesome! Personalisation is currently enabled, this allows us to deliver relavent personalised content and improve the game!");
 			GDPR.Check = Obj("Check", Button(GDPR.Prefs.transform, "GDPRChangeCheck").transform);
 			GDPR.Prefs.SetActive(false);
@@ -445,6 +446,7 @@ namespace Example
 			Wings.RightWing = Obj("RightWing", Car.transform, new Vector3(1, 0.8f, 0)).transform;
 			Wings.LeftWing.localRotation = Quaternion.Euler(0, -90, 0);
 			Wings.RightWing.localRotation = Quaternion.Euler(0, -90, 0);
+			Wings.LeftWing.localScale = Wings.RightWing.localScale = new Vector3(1, 1, 0);
 			Wings.JetEngineParticlesLeft = Obj("JetLeft", Car.transform, new Vector3(-0.5f, 0.5f, -2.3f)).AddComponent<ParticleSystem>();
 			Wings.JetEngineParticlesRight = Obj("JetRight", Car.transform, new Vector3(0.5f, 0.5f, -2.3f)).AddComponent<ParticleSystem>();
 			FlightHandler Flight = Car.AddComponent<FlightHandler>();

@@ -393,6 +393,7 @@ public class ButtonHandler : MonoBehaviour
 				ScreenManager.Instance.HideScreen(ScreenManager.ScreenType.PurchaseMethod);
 				break;
 			case ButtonType.GoShop:
+				VehicleManager.Instance.UpdateCoinsLabel();
 				ScreenManager.Instance.SetScreen(ScreenManager.ScreenType.Shop);
 				break;
 			case ButtonType.BuySmallCash:

@@ -23,7 +23,7 @@ public class FuelManager : MonoBehaviour
 		if (SaveDataManager.Instance.PlayerProgress.IsUnlimFuel)
 			return;
 
-		Fuel = Mathf.Clamp(Fuel - Amount, 0, MaxFuel);
+		Fuel = Mathf.Clamp(Fuel - Mathf.Abs(Amount), 0, MaxFuel);
 		UpdateFuelLabel();
 		if (Fuel <= 0)
 			RefuelButton.SetActive(true);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The on-screen stick's thumb: dragging it within Radius feeds InputManager's "Horizontal" and
-/// "Vertical" axes (-1..1); letting go centres it.
+/// "Vertical" axes (-1..1); letting go or showing it again centres it.
 /// </summary>
 public class Joystick_NGUI : MonoBehaviour
 {
@@ -13,6 +13,11 @@ public class Joystick_NGUI : MonoBehaviour
 	void Awake()
 	{
 		Instance = (Instance == null) ? this : Instance;
+	}
+
+	void OnEnable()
+	{
+		ResetPosition();
 	}
 
 	void OnDrag(Vector2 Delta)

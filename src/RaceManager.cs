@@ -24,6 +24,7 @@ public class RaceManager : MonoBehaviour
 	public UILabel CheckpointLabel;
 	public PlayerCheck currentPlayerCheck;
 
+	private bool IsRunning;
 	private int Place = 1;
 	private int CheckNum;
 	private int TotalChecks;
@@ -49,6 +50,7 @@ public class RaceManager : MonoBehaviour
 		currentPlayerCheck = Course.FirstCheck;
 		Place = 1;
 		CheckNum = 0;
+		IsRunning = true;
 		UpdateCheckpointLabel();
 		CheckpointLabel.gameObject.SetActive(true);
 
@@ -84,6 +86,10 @@ public class RaceManager : MonoBehaviour
 
 	public void FinishRace()
 	{
+		if (!IsRunning)
+			return;
+
+		IsRunning = false;
 		IncreaceCheckNum();
 		foreach (AIMain Racer in Racers)
 		{
@@ -115,6 +121,7 @@ public class RaceManager : MonoBehaviour
 		}
 		CheckpointLabel.gameObject.SetActive(false);
 		currentPlayerCheck = null;
+		IsRunning = false;
 		Place = 1;
 		CheckNum = 0;
 	}

@@ -63,11 +63,15 @@ public class MenuAndLevelTests : Play
 		Assert.True(Manager.BreakTilt.activeSelf);
 		Assert.False(Manager.JoystickObj.activeSelf);
 		Assert.Contains("screens: Ingame\n", Run("wait 2"));
-		Assert.Contains("screens: ControlSelect\n", Run("click PauseGame", "click ChangeControls"));
+		Assert.Contains("screens: ControlSelect\n", Run("tilt 0.4 0.3 0", "click PauseGame", "click ChangeControls"));
 		Assert.Contains("screens: Pause\n", Run("click SelectJoystickControls"));
 		Assert.Contains("\"ControlMethod\":0", Saved);
 		Assert.True(Manager.JoystickObj.activeSelf);
 		Assert.False(Manager.BreakTilt.activeSelf);
+		// The stick shows centred: the tilt of before no longer steers.
+		Run("click UnPauseGame", "tilt 0 0 0", "wait 1");
+		Assert.Equal(0, InputManager.Instance.GetAxis("Horizontal"));
+		Assert.Equal(0, InputManager.Instance.GetAxis("Vertical"));
 	}
 
 	[Fact]
@@ -217,24 +221,23 @@ public class MenuAndLevelTests : Play
 	[Fact]
 	public void AdsWaitForTheInterstitialHideTheBannerInLevelsAndTurnOffOnPurchase()
 	{
+		const string AdsOff = "log: AdMob HideBanner(False)\nlog: AdMob DestroyBanner\nlog: AdMob CancelInterstitial\nlog: AdMob DestroyInterstitial\n";
 		Start();
-		Restart();
-		Assert.False(Ads.BannerHidden);
+		Assert.DoesNotContain("AdMob", Restart());
 		// A slow network: the loader waits for the ad up to its limit.
 		Ads.IntIsLoading = true;
-		Run("click PlayFreeFlight", "click SelectJoystickControls", "wait 2");
+		Run("click PlayFreeFlight", "click SelectJoystickControls");
+		Assert.Contains("log: AdMob LoadInterstitial(True, False)", Run("wait 2"));
 		Assert.True(Shown(Loading));
-		Assert.True(Ads.IntWantedVisible);
-		Run("wait 3");
+		string View = Run("wait 3");
 		Assert.True(Shown(Ingame));
-		Assert.True(Ads.BannerHidden);
+		Assert.Contains("log: AdMob CancelInterstitial\nlog: AdMob HideBanner(False)\nlog: AdMob LoadInterstitial(False, False)\n", View);
 		Assert.False(Ads.IntWantedVisible);
 		Manager.OnPurchaseCompleted(new GoogleIABReceipt { sku = IABSKU.RemoveAdverts });
 		Assert.False(Ads.EnableAdMob);
-		Assert.True(Ads.BannerDestroyed && Ads.InterstitialDestroyed);
-		Restart();
+		Assert.Contains(AdsOff, Run("show"));
+		Assert.Contains(AdsOff, Restart());
 		Assert.False(Ads.EnableAdMob);
-		Assert.True(Ads.BannerDestroyed && Ads.InterstitialDestroyed);
 	}
 
 	// The rules under the jobs.

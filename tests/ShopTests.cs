@@ -60,7 +60,8 @@ public class ShopTests : Play
 		Assert.Equal(100000, Progress.TotalCoins);
 		GameManager.Instance.OnPurchaseCompleted(new GoogleIABReceipt {sku = IABSKU.NewEnvironment});
 		Assert.False(AdMob_Manager.Instance.EnableAdMob);
-		Assert.True(AdMob_Manager.Instance.BannerDestroyed && AdMob_Manager.Instance.InterstitialDestroyed);
+		Assert.Contains("log: AdMob DestroyInterstitial", Run("show"));
+		Assert.Contains("ShopCoins: Coins: 100000", Run("click GoMainMenu", "click GoShop"));
 		foreach (string Button in new[] {"BuyDisAds", "BuyUnlimFuel"})
 		{
 			Assert.Contains("PopupMessage: It has already been bought.", Run("click " + Button));

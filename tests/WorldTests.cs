@@ -31,6 +31,7 @@ public class WorldTests : Play
 		// Beside the building's wall the wings stay in and a message says why.
 		Player.transform.position = new Vector3(21.5f, 0, 150);
 		Assert.Contains("Not enough space to deploy the wings!", Run("click ToggleWings", "wait 0.1"));
+		Assert.Equal(0, Player.WingHandler.LeftWing.localScale.z);
 		// Fast on the road, the car keeps to the ground while its wings are in.
 		string View = Run("drive 1 0", "wait 2");
 		Assert.DoesNotContain("Not enough space", View);
@@ -208,6 +209,9 @@ public class WorldTests : Play
 		Assert.True(Shown(ScreenManager.ScreenType.Pass));
 		Assert.Contains("CompleteTitle: You won", View);
 		Assert.Contains("Your position: 1", View);
+		// The car still moves on the pass screen, but the race is finished once.
+		Run("leave RaceCheck0_3", "touch RaceCheck0_3");
+		Assert.Equal(1, SaveDataManager.Instance.PlayerAnalytics.TotalCompleted);
 		Assert.Equal(Starts, Host.Objects.Where(Go => Go.name == "RaceAI(Clone)").Select(Go => Go.transform.position));
 	}
 
@@ -262,7 +266,8 @@ public class WorldTests : Play
 	{
 		Start();
 		Level("PlayFreeFlight");
-		Assert.True(Number(Run("drive 1 0", "wait 3"), "Fuel:") < 100);
+		// Driving backwards drains it too.
+		Assert.True(Number(Run("drive -1 0", "wait 3"), "Fuel:") < 100);
 		Assert.Contains("Fuel: 100%", Run("click PauseGame", "click RetryMission", "wait 2"));
 		string View = Run("drive 1 0", "wait 80");
 		Assert.Contains("Fuel: 0%", View);

@@ -10,7 +10,7 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity; // angularVelocity: world axis, radians per second
 		public float mass = 1, drag;
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public RigidbodyInterpolation interpolation;
 		Vector3 acceleration, velocityChange; // gathered by AddForce until the next step
 
@@ -33,7 +33,7 @@ namespace UnityEngine
 			if (!isKinematic)
 			{
 				velocity += acceleration * dt + velocityChange;
-				if (useGravity) velocity += Physics.gravity * dt;
+				velocity += Physics.gravity * dt;
 				velocity *= 1 / (1 + drag * dt);
 				Vector3 p = transform.position + velocity * dt;
 				if (p.y <= 0)

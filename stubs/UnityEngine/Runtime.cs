@@ -79,7 +79,6 @@ namespace UnityEngine
     }
 
     public sealed class ExecuteInEditMode : Attribute { }
-    public sealed class SerializeField : Attribute { }
 
     public sealed class HeaderAttribute : Attribute
     {
