@@ -24,11 +24,11 @@ namespace UnityEngine.AI
 		}
 	}
 
-	/// <summary>Plans straight paths; it does not move the agent along them.</summary>
+	/// <summary>Plans straight paths; it does not move the agent along them, so Stop and Resume have nothing to stop.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		public NavMeshPath path = new NavMeshPath();
-		public bool hasPath, isStopped;
+		public bool hasPath;
 
 		public bool Warp(Vector3 newPosition)
 		{
@@ -42,7 +42,7 @@ namespace UnityEngine.AI
 			return hasPath = true;
 		}
 
-		public void Stop() => isStopped = true;
-		public void Resume() => isStopped = false;
+		public void Stop() { }
+		public void Resume() { }
 	}
 }
