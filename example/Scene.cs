@@ -512,7 +512,7 @@ namespace Example
 			Sea.AddComponent<MeshRenderer>().sharedMaterial = Water;
 			Sea.AddComponent<UnityStandardAssets.Water.WaterBasic>();
 			Sign<TextureAnimator>(City).Speed = new Vector2(0.2f, 0);
-			Sign<TextureAnimatorCascade>(City).Speed = new Vector2(0.5f, 0);
+			Sign<TextureAnimatorCascade>(City).Speed = new Vector2(0, 0.5f);
 			TextureAnimatorLac Lac = Sign<TextureAnimatorLac>(City);
 			Lac.Speed = new Vector2(1, 2);
 			Lac.Amplitude = new Vector2(0.1f, 0.05f);

@@ -450,8 +450,8 @@ public class FlightHandler : MonoBehaviour
 
         float PlaneSpeed = this.PlaneSpeed / 60;
 
-        bool IsRightInput = RotateAxis > 0f;
-        bool IsLeftInput = RotateAxis < 0f;
+        bool IsRightInput = zrot > 0f;
+        bool IsLeftInput = zrot < 0f;
 
         //Add our roll power
         float ZRotation = GetRollPercent(SelfRigidbody.transform.localRotation.eulerAngles.x, IsRightInput ? 2 : IsLeftInput ? 1 : 1);
@@ -548,7 +548,7 @@ public class FlightHandler : MonoBehaviour
     /// </summary>
     private void UpdateEngineTarget()
     {
-        EngineTarget = InputManager.Instance.GetAxis("Acceleration");
+        EngineTarget = IsAIControlled ? CurrentVehicleController.throttleInput : InputManager.Instance.GetAxis("Acceleration");
 
         if (Mathf.Approximately(EngineTarget, 0f))
         {
@@ -556,7 +556,7 @@ public class FlightHandler : MonoBehaviour
         }
         else if (EngineTarget < 0f)
         {
-            EngineTarget = 0.2f * Mathf.Abs(EngineTarget);
+            EngineTarget = 0.5f - (0.3f * Mathf.Abs(EngineTarget));
         }
         else if (EngineTarget > 0f)
         {

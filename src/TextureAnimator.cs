@@ -21,8 +21,7 @@ public class TextureAnimator : MonoBehaviour
     private void Update()
     {
         frameCounter++;
-        // With frameSkip N, only every Nth frame advances, and only by that frame's deltaTime, so
-        // scrolling runs N times slower.
+        // With frameSkip N, only every Nth frame advances, by N frames' time.
         if (frameSkip > 0)
         {
             if (frameCounter < frameSkip)
@@ -30,7 +29,7 @@ public class TextureAnimator : MonoBehaviour
             frameCounter = 0;
         }
 
-        curPos.x += Time.deltaTime*Speed.x;
+        curPos.x += Time.deltaTime*Speed.x*Mathf.Max(frameSkip, 1);
         // The reset drops any overshoot past 1.
         if (curPos.x > 1.0f)
             curPos.x = 0.0f;

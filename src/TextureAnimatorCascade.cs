@@ -30,8 +30,7 @@ public class TextureAnimatorCascade : MonoBehaviour
             frameCounter = 0;
         }
 
-        // This scrolls vertically, but its rate comes from Speed.x.
-        curPos.y += Time.deltaTime*Speed.x;
+        curPos.y += Time.deltaTime*Speed.y*Mathf.Max(frameSkip, 1);
         if (curPos.y > 1.0f)
             curPos.y = 0.0f;
         _material.mainTextureOffset = curPos;

@@ -32,11 +32,11 @@ public class TextureAnimatorLac : MonoBehaviour
 
         // Speed is in radians per second, so one full cycle takes 2π/Speed seconds, e.g. about 6.3
         // s at Speed 1.
-        curCount.x += Time.deltaTime*Speed.x;
+        curCount.x += Time.deltaTime*Speed.x*Mathf.Max(frameSkip, 1);
         if (curCount.x > Mathf.PI*2.0f)
             curCount.x = 0.0f;
 
-        curCount.y += Time.deltaTime*Speed.y;
+        curCount.y += Time.deltaTime*Speed.y*Mathf.Max(frameSkip, 1);
         if (curCount.y > Mathf.PI*2.0f)
             curCount.y = 0.0f;
 

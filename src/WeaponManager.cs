@@ -269,7 +269,7 @@ public class WeaponManager : MonoBehaviour
 			TotalBulletAmmo--;
 			BulletAmmoLabel.text = TotalBulletAmmo.ToString();
 		}
-		else if (TotalBulletAmmo == 0 && TotalMissileAmmo == 0)
+		if (TotalBulletAmmo == 0 && TotalMissileAmmo == 0)
 		{
 			IngameMessageManager.Instance.ShowMessage("[b]Out of ammo![/b] You can still smash into suspects!", 5, 1);
 			IngameMessageManager.Instance.ShowMessage("Restart the level if you want to try again and conserve ammo!", 5, 1);

@@ -59,7 +59,8 @@ public class WingStateHandler : MonoBehaviour
 		}
 
 		IsWingsDeployed = !IsWingsDeployed;
-		GameManager.Instance.SetFlyControls(IsWingsDeployed);
+		if (IsPlayerWingHandler)
+			GameManager.Instance.SetFlyControls(IsWingsDeployed);
 
 		if (IsPlayerWingHandler)
 		{
