@@ -264,7 +264,6 @@ public class FlightHandler : MonoBehaviour
         PlayerPitchInput = PlayerInput.y;
 
         float PitchDegrees = GetPitchDegrees();
-        float ValidPitchDegrees = DoFullRotations ? 360f : 120f;
 
         float RollDegrees = GetRollDegrees();
         float ValidRollDegrees = DoFullRotations ? 360f : 30f;
@@ -272,8 +271,8 @@ public class FlightHandler : MonoBehaviour
         // The car counts as upside down once roll passes 90 degrees either way.
         bool IsUpsideDown = (RollDegrees < -90f || RollDegrees > 90f);
 
-        // Speed normalised so that 60 units/s equals 1. This local hides the field.
-        float PlaneSpeed = this.PlaneSpeed / 60;
+        // Speed normalised so that 60 units/s equals 1.
+        float NormalisedSpeed = PlaneSpeed / 60;
 
         bool IsRightInput = PlayerInput.x > 0f;
         bool IsLeftInput = PlayerInput.x < 0f;
@@ -341,7 +340,7 @@ public class FlightHandler : MonoBehaviour
 
         PitchAdjustment *= HasPressedAdjustButton ? 1.2f : 1f;
         // Player pitch rate grows with speed, so slow flight turns slowly.
-        if (!IsAIControlled) PitchAdjustment *= PlaneSpeed;
+        if (!IsAIControlled) PitchAdjustment *= NormalisedSpeed;
 
         //Add the rotation values to the output
         OutputAngularVelocity += PitchAdjustment;
@@ -353,7 +352,7 @@ public class FlightHandler : MonoBehaviour
 
             // Example: roll 15 of 30 gives ModForce 0.025. At speed 1 that is 0.5 * 0.025 * 20000
             // = 250, or 5 per 0.02 s step, against the roll.
-            RollForce = SelfRigidbody.transform.forward * (0.5f * PlaneSpeed * -ModForce * 20000) * Time.deltaTime;
+            RollForce = SelfRigidbody.transform.forward * (0.5f * NormalisedSpeed * -ModForce * 20000) * Time.deltaTime;
         }
 
         //Visual roll
@@ -411,7 +410,6 @@ public class FlightHandler : MonoBehaviour
 
         float Row;
         float Pitch;
-        float Yaw;
 
         //We want it to start rolling the plane as soon as we hit the motor
         //We can't do this with gravity as it is tied to the .mass (shared over all entities)
@@ -425,7 +423,6 @@ public class FlightHandler : MonoBehaviour
 
             Row = (DoFullRotations == true ? 10f : 7f) * EditedDeltaTime;
             Pitch = (DoFullRotations == true ? 0.02f : 0.1f) * EditedDeltaTime;
-            Yaw = 7f * EditedDeltaTime;
         }
         else
         {
@@ -434,21 +431,17 @@ public class FlightHandler : MonoBehaviour
 
             Row = (DoFullRotations == true ? 3f : 0.5f) * EditedDeltaTime;
             Pitch = (DoFullRotations == true ? 0.02f : 0.1f) * EditedDeltaTime;
-            Yaw = 7f * EditedDeltaTime;
             
         }
 
         PlayerRotInput = zrot;
-
-        float PitchDegrees = GetPitchDegrees();
-        float ValidPitchDegrees = DoFullRotations ? 360f : 120f;
 
         float RollDegrees = GetRollDegrees();
         float ValidRollDegrees = DoFullRotations ? 360f : 30f;
 
         bool IsUpsideDown = (RollDegrees < -90f || RollDegrees > 90f);
 
-        float PlaneSpeed = this.PlaneSpeed / 60;
+        float NormalisedSpeed = PlaneSpeed / 60;
 
         bool IsRightInput = zrot > 0f;
         bool IsLeftInput = zrot < 0f;
@@ -502,7 +495,7 @@ public class FlightHandler : MonoBehaviour
 
         // Works on the PitchAdjustment left by DoRotations, which has already been scaled by speed
         // for the player.
-        if (!IsAIControlled) PitchAdjustment *= PlaneSpeed;
+        if (!IsAIControlled) PitchAdjustment *= NormalisedSpeed;
 
         //Add the rotation values to the output
         OutputAngularVelocity += PitchAdjustment;
@@ -512,7 +505,7 @@ public class FlightHandler : MonoBehaviour
             //Bounce back return
             float ModForce = (RollDegrees / ValidRollDegrees) / 20;
 
-            RollForce = SelfRigidbody.transform.up * (0.5f * PlaneSpeed * -ModForce * 20000) * Time.deltaTime;
+            RollForce = SelfRigidbody.transform.up * (0.5f * NormalisedSpeed * -ModForce * 20000) * Time.deltaTime;
         }
 
         //Visual roll
@@ -571,35 +564,30 @@ public class FlightHandler : MonoBehaviour
 
         float PitchAdjust = 0f;
 
-        // The names are crossed here. PitchDegrees holds roll, and RollDegrees holds the pitch
-        // angle, which is what the checks below use.
-        float PitchDegrees = GetRollDegrees();
-        float RollDegrees = GetPitchDegrees();
+        float PitchDegrees = GetPitchDegrees();
 
         float TargetAngle = 180f;
-
-        bool IsUpsideDown = (PitchDegrees < -90f || PitchDegrees > 90f);
 
         if (!IsAIControlled)
         {
             //If the car has their nose facing downwards...
-            if (RollDegrees < -20f)
+            if (PitchDegrees < -20f)
             {
                 // Example: -100 degrees gives InverseLerp(20, 180, 100) = 0.5, so -0.2. It reaches
                 // -0.4 only at 180.
-                PitchAdjust = Mathf.Lerp(0f, -0.4f, Mathf.Clamp(Mathf.InverseLerp(20f, TargetAngle, Mathf.Abs(RollDegrees)), 0f, 1f));
+                PitchAdjust = Mathf.Lerp(0f, -0.4f, Mathf.Clamp(Mathf.InverseLerp(20f, TargetAngle, Mathf.Abs(PitchDegrees)), 0f, 1f));
             }
-            else if (RollDegrees > 20f)
+            else if (PitchDegrees > 20f)
             {
-                if (RollDegrees <= 45f)
+                if (PitchDegrees <= 45f)
                 {
                     // 20 to 45 degrees maps to 0 to 0.2, and 45 to 60 maps to 0.2 to 0.4. Beyond
                     // 60 it stays at 0.4.
-                    PitchAdjust = Mathf.Lerp(0f, 0.2f, Mathf.Clamp(Mathf.InverseLerp(20f, 45f, RollDegrees), 0f, 1f));
+                    PitchAdjust = Mathf.Lerp(0f, 0.2f, Mathf.Clamp(Mathf.InverseLerp(20f, 45f, PitchDegrees), 0f, 1f));
                 }
                 else
                 {
-                    PitchAdjust = Mathf.Lerp(0.2f, 0.4f, Mathf.Clamp(Mathf.InverseLerp(45f, 60f, RollDegrees), 0f, 1f));
+                    PitchAdjust = Mathf.Lerp(0.2f, 0.4f, Mathf.Clamp(Mathf.InverseLerp(45f, 60f, PitchDegrees), 0f, 1f));
                 }
             }
             else
