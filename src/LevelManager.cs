@@ -209,19 +209,17 @@ public class LevelManager : MonoBehaviour
     
     TrafficLaneManager.Instance.SetActiveMap(CurrentMapID);
     // Traffic cap is 150 vehicles, or 50 on map 1.
-    int MaxAmount2 = 150;
+    int MaxAmount = 150;
     if (CurrentMapID == 1)
     {
-     MaxAmount2 = 50;
+     MaxAmount = 50;
     }
     
-    int i2=0;
     // The loop ends only when TotalAIVehicles reaches the cap, so each spawn must raise that
     // count. On a restart, existing traffic is kept and this only tops it up.
-    while (TrafficLaneManager.Instance.TotalAIVehicles < MaxAmount2)
+    while (TrafficLaneManager.Instance.TotalAIVehicles < MaxAmount)
     {
      TrafficLaneManager.Instance.SpawnRandomTrafficVehicle();
-     i2++;
     }
    break;
 
@@ -252,11 +250,9 @@ public class LevelManager : MonoBehaviour
     WeaponManager.Instance.SetLevelAmmoCounts(-1, -1);
    
     TrafficLaneManager.Instance.SetActiveMap(CurrentMapID);
-    int i3=0;
     while (TrafficLaneManager.Instance.TotalAIVehicles < 70)
     {
      TrafficLaneManager.Instance.SpawnRandomTrafficVehicle();
-     i3++;
     }
    break;
   }
@@ -431,7 +427,6 @@ public class LevelManager : MonoBehaviour
  {
   // Ends the current level fully and flags an interstitial for the next load.
   GameManager.Instance.InterstitialWanted = true;
-  int CurTemp = CurrentLevel;
   CleanupLevel(true);
   ScreenManager.Instance.SetScreen(ScreenManager.ScreenType.LevelSelect);
  }
