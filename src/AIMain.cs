@@ -42,7 +42,7 @@ public class AIMain : MonoBehaviour
 			return;
 		switch(LevelManager.Instance.CurrentLevel)
         {
-			case 1:
+			case VehicleManager.GameModes.Football:
 				if (FootballManager.Instance.IsStarted) //Football
 				{
 					StuckTime += Time.deltaTime;
@@ -60,7 +60,7 @@ public class AIMain : MonoBehaviour
 					myAIMove.Go(target);
 				}
 				break;
-			case 2: //Platformer
+			case VehicleManager.GameModes.Race:
 				if (isWaiting)
 				{
 					if (LevelManager.Instance.PlayerFlightHandler.GetComponent<Rigidbody>().velocity.x > 1 ||

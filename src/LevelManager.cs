@@ -196,11 +196,11 @@ public class LevelManager : MonoBehaviour
   BriefTitle.text = LData.ModeTitle;
   BriefDescription.text = LData.ModeDescription;
   
-  // Cases 1, 2 and 3 start football, race and timed race in the coroutine. Cases 0 and 3 fill
-  // traffic on the active map.
+  // Football, race and timed race start in the coroutine. Free flight and timed race fill traffic
+  // on the active map.
   switch (CurrentLevel)
   {
-   case 0:
+   case VehicleManager.GameModes.FreeFlight:
     MinimapManager.Instance.ClearMarkers(MinimapManager.MarkerType.Suspect);
     Suspect1GPSHandler.gameObject.SetActive(false);
     Suspect2GPSHandler.gameObject.SetActive(false);
@@ -223,7 +223,7 @@ public class LevelManager : MonoBehaviour
     }
    break;
 
-   case 1:
+   case VehicleManager.GameModes.Football:
     MinimapManager.Instance.ClearMarkers(MinimapManager.MarkerType.Suspect);
     Suspect1GPSHandler.gameObject.SetActive(false);
     Suspect2GPSHandler.gameObject.SetActive(false);
@@ -233,7 +233,7 @@ public class LevelManager : MonoBehaviour
     TrafficLaneManager.Instance.DespawnAllTraffic();
    break;
 
-   case 2:
+   case VehicleManager.GameModes.Race:
     MinimapManager.Instance.ClearMarkers(MinimapManager.MarkerType.Suspect);
     Suspect1GPSHandler.gameObject.SetActive(false);
     Suspect2GPSHandler.gameObject.SetActive(false);
@@ -242,7 +242,7 @@ public class LevelManager : MonoBehaviour
     TrafficLaneManager.Instance.DespawnAllTraffic();
     break;
     
-   case 3:
+   case VehicleManager.GameModes.TimedRace:
     MinimapManager.Instance.ClearMarkers(MinimapManager.MarkerType.Suspect);
     Suspect1GPSHandler.gameObject.SetActive(false);
     Suspect2GPSHandler.gameObject.SetActive(false);
@@ -342,15 +342,15 @@ public class LevelManager : MonoBehaviour
   
   AccelerometerManager.Instance.SetCalibrationAngle();
   
-  if (CurrentLevel == 1)
+  if (CurrentLevel == VehicleManager.GameModes.Football)
   {
    FootballManager.Instance.StartGame();
   }
-  if (CurrentLevel == 2)
+  if (CurrentLevel == VehicleManager.GameModes.Race)
   {
    RaceManager.Instance.StartRace();
   }
-  if (CurrentLevel == 3)
+  if (CurrentLevel == VehicleManager.GameModes.TimedRace)
   {
    TimedRaceManager.Instance.StartRace();
    // The camera is placed 6 units behind the spawn point. Its last position is then synced so it

@@ -7,7 +7,7 @@ public class PlayerCheck : MonoBehaviour
 
 	void Start()
 	{
-		if (LevelManager.Instance.CurrentLevel == 3)
+		if (LevelManager.Instance.CurrentLevel == VehicleManager.GameModes.TimedRace)
 			TimedRaceManager.Instance.ClearHoops += new TimedRaceManager.TimedRaceHandler(SetDefaultColor);
 	}
 
@@ -15,11 +15,11 @@ public class PlayerCheck : MonoBehaviour
 	{
 		if (NextCheck == null)
 		{
-			if(LevelManager.Instance.CurrentLevel == 2 && other.tag == "Player"){
+			if(LevelManager.Instance.CurrentLevel == VehicleManager.GameModes.Race && other.tag == "Player"){
 				RaceManager.Instance.FinishRace();
 			}
 
-			if(LevelManager.Instance.CurrentLevel == 3 && activated && other.tag == "Player")
+			if(LevelManager.Instance.CurrentLevel == VehicleManager.GameModes.TimedRace && activated && other.tag == "Player")
 			{
 				transform.parent.gameObject.GetComponent<Renderer>().material = TimedRaceManager.Instance.TorComplete;
 				SoundManager.Instance.PlaySound(SoundManager.SoundList.TorComplete, 1, 0.1f);
@@ -28,14 +28,14 @@ public class PlayerCheck : MonoBehaviour
 		}
 		else if(other.tag == "Player")
 		{
-			if(LevelManager.Instance.CurrentLevel == 2){
+			if(LevelManager.Instance.CurrentLevel == VehicleManager.GameModes.Race){
 				RaceManager.Instance.currentPlayerCheck = NextCheck;
 				RaceManager.Instance.IncreaceCheckNum();
 				NextCheck.gameObject.SetActive(true);
 				this.gameObject.SetActive(false);
 			}
 
-			if(LevelManager.Instance.CurrentLevel == 3 && activated){
+			if(LevelManager.Instance.CurrentLevel == VehicleManager.GameModes.TimedRace && activated){
 				TimedRaceManager.Instance.currentCheck = NextCheck;
 				activated = false;
 				NextCheck.activated = true;
