@@ -398,7 +398,7 @@ public class WeaponManager : MonoBehaviour
 
 	private MissileData InstantiateMissile()
 	{
-		GameObject MissileObj = (GameObject)GameObject.Instantiate(MissileTemplate);
+		GameObject MissileObj = GameObject.Instantiate(MissileTemplate);
 		MissileData Missile = new MissileData(MissileObj);
 
 		Missiles.Add(Missile);
@@ -407,7 +407,7 @@ public class WeaponManager : MonoBehaviour
 
 	private ExplosionData InstantiateExplosion(ExplosionTypes Type)
 	{
-		GameObject ExplosionObj = (GameObject)GameObject.Instantiate(ExplosionTemplates[(int)Type]);
+		GameObject ExplosionObj = GameObject.Instantiate(ExplosionTemplates[(int)Type]);
 		ExplosionData Explosion = new ExplosionData(ExplosionObj, Type);
 		Explosions.Add(Explosion);
 		return Explosion;
