@@ -16,7 +16,7 @@ public class CombineChildren : MonoBehaviour
         var filters = GetComponentsInChildren(typeof (MeshFilter));
         // World-to-local matrix of this object, so combined vertices end up in this object's local
         // space.
-        var transform = gameObject.transform.worldToLocalMatrix;
+        var worldToLocal = gameObject.transform.worldToLocalMatrix;
         var materialToMeshFilters = new Hashtable();
         for (var i = 0; i < filters.Length; i++)
         {
@@ -29,7 +29,7 @@ public class CombineChildren : MonoBehaviour
             // rendering as before.
             if (curRenderer != null && curRenderer.enabled && instance.mesh != null)
             {
-                instance.transform = transform*filter.transform.localToWorldMatrix;
+                instance.transform = worldToLocal*filter.transform.localToWorldMatrix;
 
                 var materials = curRenderer.sharedMaterials;
                 for (var m = 0; m < materials.Length; m++)
