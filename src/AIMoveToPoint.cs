@@ -8,7 +8,7 @@ public class AIMoveToPoint : MonoBehaviour
 	public VehicleController m_CarControl;
 
 
-	private Transform aiGame;
+	private Transform aiTransform;
 	public float FORCE_BREAK = 0.5f;
 
 	void Start()
@@ -16,12 +16,12 @@ public class AIMoveToPoint : MonoBehaviour
 		m_CarControl = GetComponent(typeof(VehicleController)) as VehicleController;
 		myParam2Point = new Param2Point();
 
-		aiGame = this.transform;
+		aiTransform = this.transform;
 	}
 
 	public float Go(Vector3 vGoal)
 	{
-		myParam2Point.calculParam(aiGame.position, vGoal, aiGame.eulerAngles.y);
+		myParam2Point.calculParam(aiTransform.position, vGoal, aiTransform.eulerAngles.y);
 		float FORCE_ACCEL = 1;
 		if (myParam2Point.distanceXZ > 3)
 		{
@@ -37,7 +37,7 @@ public class AIMoveToPoint : MonoBehaviour
 	}
 	public void Go(Transform Ball)
 	{
-		myParam2Point.calculParam(aiGame.position, Ball.position, aiGame.eulerAngles.y);
+		myParam2Point.calculParam(aiTransform.position, Ball.position, aiTransform.eulerAngles.y);
 		float FORCE_ACCEL = 1;
 
 		m_CarControl.brakeInput = 0;
