@@ -81,9 +81,7 @@ public class AIMain : MonoBehaviour
 					prevpos = gameObject.transform.position;
 					StuckTime = 0;
 				}
-				float distanceXZ = 0;
-
-				distanceXZ = myAIMove.Go(vGoal);
+				float distanceXZ = myAIMove.Go(vGoal);
 				if (distanceXZ < minDistanceOK)
 				{
 					if (currentCheck.NextCheck != null)
