@@ -240,7 +240,7 @@ public class MenuAndLevelTests : Play
 		Assert.False(Ads.EnableAdMob);
 	}
 
-	// The rules under the jobs.
+	// The rules these rest on.
 
 	[Fact]
 	public void DeclinedConsentIsNotSavedSoItIsAskedAgain()

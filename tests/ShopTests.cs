@@ -1,7 +1,7 @@
 using UnityEngine;
 using static ScreenManager.ScreenType;
 
-/// <summary>The garage, the shop and the new environment for coins (jobs 14, 15, 16) and the rules they rest on.</summary>
+/// <summary>The garage, the shop and the new environment for coins, and the rules they rest on.</summary>
 public class ShopTests : Play
 {
 	static ProgressData Progress => SaveDataManager.Instance.PlayerProgress;
