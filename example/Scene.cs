@@ -354,9 +354,9 @@ namespace Example
 			string[] Descriptions = {"Drive and fly around the city.", "Score in the AI's goal before the time is over.", "Reach the last checkpoint first.", "Fly through every hoop before the time runs out."};
 			for (int i = 0; i < 4; i++)
 			{
-				var Data2 = new LevelDataStorage {ModeTitle = Titles[i], ModeDescription = Descriptions[i], Map = (i == 1) ? Stadium : null};
-				Data2.PlayerSpawnTransform.AddRange(i == 1 ? new[] {StadiumSpawn, StadiumSpawn} : Spawns);
-				Level.LevelData2.Add(Data2);
+				var Entry = new LevelDataStorage {ModeTitle = Titles[i], ModeDescription = Descriptions[i], Map = (i == 1) ? Stadium : null};
+				Entry.PlayerSpawnTransform.AddRange(i == 1 ? new[] {StadiumSpawn, StadiumSpawn} : Spawns);
+				Level.LevelData2.Add(Entry);
 			}
 			Level.PlayerFlightHandler = Vehicles.Vehicles[0];
 			Level.PlayerSirenHandler = Siren;

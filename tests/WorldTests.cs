@@ -381,9 +381,9 @@ public class WorldTests : Play
 		Transform Cctv = Find("CCTV").transform;
 		Vector3 Look = (CameraManager.Instance.MainCamera.transform.position + Vector3.up * 5 - Cctv.position).normalized;
 		Assert.True(Gap(Look, Cctv.forward) < 0.001f);
-		string Time2 = Find("CCTVTime").GetComponent<UILabel>().text;
+		string CctvTime = Find("CCTVTime").GetComponent<UILabel>().text;
 		DateTime Now = DateTime.Now;
-		Assert.Contains(Time2, new[] {Now, Now.AddSeconds(-1)}.Select(D => D.ToString("dd/MM/yyyy") + "\n" + D.ToString("T")));
+		Assert.Contains(CctvTime, new[] {Now, Now.AddSeconds(-1)}.Select(D => D.ToString("dd/MM/yyyy") + "\n" + D.ToString("T")));
 	}
 
 	[Theory]
